@@ -1,0 +1,58 @@
+// The host's part, as the game and its mod loader would play it: loads the plugin, brings the GUI
+// up, prints and builds each bin on the Hammer, fills it with the items given as ITEM:COUNT, opens it, clicks
+// the button that the panel shows and closes it.
+using System.Reflection;
+using BepInEx;
+using Jotunn.Entities;
+using Jotunn.Managers;
+using UnityEngine;
+using UnityEngine.UI;
+
+var items = args.Select(arg => arg.Split(':')).Select(part => (name: part[0], count: int.Parse(part[1]))).ToList();
+Host.Start(items.Select(item => item.name));
+
+foreach (CustomPiece piece in Host.HammerPieces())
+{
+    Console.WriteLine($"Hammer piece: {piece.Config.Name}, category {piece.Config.Category}, needs {string.Join(", ", piece.Config.Requirements)}");
+    Container bin = Host.Build(piece.Config.Name);
+    items.ForEach(item => bin.m_inventory.AddItem(ObjectDB.Items[item.name], item.count));
+    bin.SetInUse(true);
+    GameObject button = Host.ShownButton();
+    Console.WriteLine($"Opened {piece.Config.Name}: panel {Host.PanelState()}, button {button.name}; holds {Host.Contents(bin)}");
+    button.GetComponent<Button>().onClick.Invoke();
+    Console.WriteLine($"After {button.name}: holds {Host.Contents(bin)}");
+    bin.SetInUse(false);
+    Console.WriteLine($"Closed {piece.Config.Name}: panel {Host.PanelState()}");
+}
+
+public static class Host
+{
+    // Has the game's item prefabs (Wood and the given ones), loads the plugin as the mod loader
+    // does, then says that the GUI is up.
+    public static void Start(IEnumerable<string> itemNames)
+    {
+        foreach (string name in itemNames.Append("Wood"))
+        {
+            ObjectDB.Items[name] = new GameObject(name);
+        }
+        Type plugin = Assembly.LoadFrom(Path.Combine(AppContext.BaseDirectory, "GoodCitizen.dll")).GetTypes()
+            .Single(type => type.IsSubclassOf(typeof(BaseUnityPlugin)));
+        new GameObject("BepInEx_Manager").AddComponent(plugin);
+        GUIManager.GUIAvailable();
+    }
+
+    public static IEnumerable<CustomPiece> HammerPieces() =>
+        PieceManager.Instance.Pieces.Where(piece => piece.Config.PieceTable == "Hammer");
+
+    public static Container Build(string pieceName) =>
+        GameObject.Instantiate(HammerPieces().Single(piece => piece.Config.Name == pieceName).PiecePrefab).GetComponent<Container>();
+
+    public static GameObject Panel() => GUIManager.CustomGUIFront.transform.Single().gameObject;
+
+    public static string PanelState() => Panel().activeSelf ? "shown" : "hidden";
+
+    public static GameObject ShownButton() => Panel().transform.Select(child => child.gameObject).SingleOrDefault(button => button.activeSelf);
+
+    public static string Contents(Container bin) =>
+        $"[{string.Join(", ", bin.m_inventory.Items.Select(item => $"{item.name} {item.stack}"))}]";
+}
