@@ -8,15 +8,13 @@ using Jotunn.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 
-var items = args.Select(arg => arg.Split(':')).Select(part => (name: part[0], count: int.Parse(part[1]))).ToList();
+var items = args.Select(arg => arg.Split(':')).Select(part => (name: part[0], count: int.Parse(part[1]))).ToArray();
 Host.Start(items.Select(item => item.name));
 
 foreach (CustomPiece piece in Host.HammerPieces())
 {
     Console.WriteLine($"Hammer piece: {piece.Config.Name}, category {piece.Config.Category}, needs {string.Join(", ", piece.Config.Requirements)}");
-    Container bin = Host.Build(piece.Config.Name);
-    items.ForEach(item => bin.m_inventory.AddItem(ObjectDB.Items[item.name], item.count));
-    bin.SetInUse(true);
+    Container bin = Host.Open(piece.Config.Name, items);
     GameObject button = Host.ShownButton();
     Console.WriteLine($"Opened {piece.Config.Name}: panel {Host.PanelState()}, button {button.name}; holds {Host.Contents(bin)}");
     button.GetComponent<Button>().onClick.Invoke();
@@ -44,8 +42,17 @@ public static class Host
     public static IEnumerable<CustomPiece> HammerPieces() =>
         PieceManager.Instance.Pieces.Where(piece => piece.Config.PieceTable == "Hammer");
 
-    public static Container Build(string pieceName) =>
-        GameObject.Instantiate(HammerPieces().Single(piece => piece.Config.Name == pieceName).PiecePrefab).GetComponent<Container>();
+    // Builds the piece, puts the items in its container and opens it, as the inventory screen does.
+    public static Container Open(string pieceName, params (string name, int count)[] items)
+    {
+        Container bin = GameObject.Instantiate(HammerPieces().Single(piece => piece.Config.Name == pieceName).PiecePrefab).GetComponent<Container>();
+        foreach (var (name, count) in items)
+        {
+            bin.m_inventory.AddItem(ObjectDB.Items[name], count);
+        }
+        bin.SetInUse(true);
+        return bin;
+    }
 
     public static GameObject Panel() => GUIManager.CustomGUIFront.transform.Single().gameObject;
 

@@ -7,17 +7,6 @@ public class GoodCitizenTests
 {
     static GoodCitizenTests() => Host.Start(new[] { "Stone", "Axe" });
 
-    private static Container Open(string pieceName, params (string name, int count)[] items)
-    {
-        Container bin = Host.Build(pieceName);
-        foreach (var (name, count) in items)
-        {
-            bin.m_inventory.AddItem(ObjectDB.Items[name], count);
-        }
-        bin.SetInUse(true);
-        return bin;
-    }
-
     private static void ClickShownButton() => Host.ShownButton().GetComponent<Button>().onClick.Invoke();
 
     [Fact]
@@ -36,7 +25,7 @@ public class GoodCitizenTests
     [Fact]
     public void OpeningABinShowsItsButtonAndClosingHidesThePanel()
     {
-        Open("Trash Bin");
+        Host.Open("Trash Bin");
         Assert.True(Host.Panel().activeSelf);
         Assert.Equal("Trash", Host.ShownButton().name);
 
@@ -49,7 +38,7 @@ public class GoodCitizenTests
         Assert.True(Host.Panel().activeSelf);
         Assert.Equal("Trash", Host.ShownButton().name);
 
-        Container recycleBin = Open("Recycle Bin");
+        Container recycleBin = Host.Open("Recycle Bin");
         Assert.True(Host.Panel().activeSelf);
         Assert.Equal("Recycle", Host.ShownButton().name);
 
@@ -60,9 +49,9 @@ public class GoodCitizenTests
     [Fact]
     public void TrashEmptiesTheTrashBinOpenedLast()
     {
-        Container earlier = Open("Trash Bin", ("Stone", 5));
+        Container earlier = Host.Open("Trash Bin", ("Stone", 5));
         earlier.SetInUse(false);
-        Container last = Open("Trash Bin", ("Stone", 20), ("Axe", 3));
+        Container last = Host.Open("Trash Bin", ("Stone", 20), ("Axe", 3));
 
         ClickShownButton();
 
@@ -73,11 +62,11 @@ public class GoodCitizenTests
     [Fact]
     public void RecycleTurnsItemsIntoAsMuchWoodAndLeavesAnEmptyBinEmpty()
     {
-        Container bin = Open("Recycle Bin", ("Stone", 20), ("Axe", 3));
+        Container bin = Host.Open("Recycle Bin", ("Stone", 20), ("Axe", 3));
         ClickShownButton();
         Assert.Equal(new[] { ("Wood", 23) }, bin.m_inventory.Items);
 
-        Container empty = Open("Recycle Bin");
+        Container empty = Host.Open("Recycle Bin");
         ClickShownButton();
         Assert.Equal(0, empty.m_inventory.NrOfItems());
     }
