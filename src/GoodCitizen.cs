@@ -183,27 +183,27 @@ namespace GoodCitizen
             static void ContainerUsagePatch(ref bool inUse, ref Container __instance)
             {
                 // Have to double up on code because first UI update wont remove the other Trash Bin's UI Components
-                if (inUse == false && __instance.m_piece.m_name == "Trash Bin")
+                if (inUse == false && __instance.m_piece?.m_name == "Trash Bin")
                 {
                     // Closing either bin hides the shared panel; the buttons' own active states
                     // stay as they were until the next open.
                     mainPanel.SetActive(false);
                 }
-                if (inUse == false && __instance.m_piece.m_name == "Recycle Bin")
+                if (inUse == false && __instance.m_piece?.m_name == "Recycle Bin")
                 {
                     mainPanel.SetActive(false);
                 }
 
                 // The opened instance is stored so a click acts on the bin last opened, even when
                 // several exist.
-                if (inUse == true && __instance.m_piece.m_name == "Trash Bin")
+                if (inUse == true && __instance.m_piece?.m_name == "Trash Bin")
                 {
                     UpdateTrashInv(__instance);
                     mainPanel.SetActive(true);
                     trashButton.SetActive(true);
                     recycleButton.SetActive(false);
                 }
-                if (inUse == true && __instance.m_piece.m_name == "Recycle Bin")
+                if (inUse == true && __instance.m_piece?.m_name == "Recycle Bin")
                 {
                     UpdateRecycleInv(__instance);
                     mainPanel.SetActive(true);

@@ -35,6 +35,10 @@ public class GoodCitizenTests
         var chestContainer = (Container)chest.AddComponent(typeof(Container));
         chestContainer.SetInUse(true);
         chestContainer.SetInUse(false);
+        // So does one that has no Piece, such as a tombstone.
+        var tombstone = (Container)new GameObject("tombstone").AddComponent(typeof(Container));
+        tombstone.SetInUse(true);
+        tombstone.SetInUse(false);
         Assert.True(Host.Panel().activeSelf);
         Assert.Equal("Trash", Host.ShownButton().name);
 
