@@ -125,7 +125,7 @@ namespace GoodCitizen
             // An empty bin is left untouched, so recycling never adds wood from nothing.
             if(recycleContainer.m_inventory.NrOfItems() > 0)
             {
-                Jotunn.Logger.LogInfo($"Recycling Items Into Wood (Hope you didn't have anything of value inside)...");
+                Jotunn.Logger.LogInfo("Recycling Items Into Wood (Hope you didn't have anything of value inside)...");
 
                 // Counted before RemoveAll, because afterwards the inventory is empty; e.g. one
                 // stack of 20 stone and 3 axes gives 23 wood, not 2.
